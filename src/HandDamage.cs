@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class HandDamage : MonoBehaviour
+{
+    BetterHand _hand;
+    // Start is called before the first frame update
+    void Start()
+    {
+        _hand=GetComponentInParent<BetterHand>();
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        // Only objects on the Water layer mark the hand as damaged.
+        if(collision.gameObject.layer == LayerMask.NameToLayer("Water"))
+        {
+            _hand.damage= true;
+        }
+    }
+}

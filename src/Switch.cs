@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class Switch : MonoBehaviour
+{
+    public GameObject switchButton;
+    public GameObject device;
+    public bool switched =false;
+
+    void Start()
+    {
+        switchButton.GetComponent<SpriteRenderer>().color= Color.red;
+    }
+    void Update()
+    {
+        
+    }
+
+    /// <summary>
+    /// Flips the button vertically, turns it green and destroys the device; calling it again flips
+    /// the button back.
+    /// </summary>
+    public void SwitchMeth()
+    {
+        Vector3 pos = switchButton.transform.localScale;
+        switchButton.transform.localScale = new Vector3 (pos.x,pos.y*-1, pos.z);
+        switchButton.GetComponent<SpriteRenderer>().color = Color.green;
+        Destroy(device);
+    }
+
+    
+}
