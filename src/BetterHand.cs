@@ -118,10 +118,11 @@ public class BetterHand : MonoBehaviour
                 playerY = player.transform.position.y + upAmount;
                 return;
             }
-            // damage is set by HandDamage on a water hit and never cleared in this class, so after
-            // the first hit each slam goes straight to Damage.
+            // damage is set by HandDamage on a water hit and cleared here, so only a new hit sends a
+            // later slam to Damage.
             if (damage == true)
             {
+                damage = false;
                 handStates = States.Damage;
                 timer = 0;
                 UpFormGround();
@@ -133,9 +134,8 @@ public class BetterHand : MonoBehaviour
         else if( handStates == States.Damage)
         {
             timer += Time.deltaTime;
-            // Time.deltaTime adds up to floats that seldom land exactly on a multiple of 0.5, so
-            // minus almost never flips.
-            if (timer % 0.5f == 0) { minus *= -1; }
+            // minus flips each time the timer passes a multiple of half a second.
+            if ((int)(timer * 2) != (int)((timer - Time.deltaTime) * 2)) { minus *= -1; }
             palm.transform.position = new Vector3(palm.transform.position.x, highestFingerY(), 0);
             for(int i =0;i < allObjects.Length; i++)
             {

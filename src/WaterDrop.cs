@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A drop waits unsimulated until Drop is called, then falls and becomes a puddle on ground
-/// contact.
+/// A drop waits unsimulated until Drop is called on its first frame, then falls and becomes a
+/// puddle on ground contact.
 /// </summary>
 public class WaterDrop : MonoBehaviour
 {
@@ -12,6 +12,11 @@ public class WaterDrop : MonoBehaviour
     {
         _rigidbody2D = GetComponent<Rigidbody2D>();
         _rigidbody2D.simulated = false;
+    }
+
+    private void Start()
+    {
+        Drop();
     }
 
     public void Drop()

@@ -110,6 +110,9 @@ public class WaterSystemManager : Singleton<WaterSystemManager>
 
     private void CreateParticle(Vector3Int gridPos)
     {
+        // A lone puddle that is fused keeps the particle it already has.
+        if (_puddleParticles.ContainsKey(gridPos)) return;
+
         var particle = Instantiate(_puddleParticlePrefab, (Vector3)gridPos, Quaternion.identity).GetComponent<ParticleSystem>();
         _puddleParticles.Add(gridPos, particle);
     }
@@ -179,9 +182,8 @@ public class WaterSystemManager : Singleton<WaterSystemManager>
             _tilemap.SetTile(start + Vector3Int.left, _puddleTile[0]);
             _tilemap.SetTile(start, _puddleTile[1]);
 
-            // Middle tiles fill from start+1 up to end-3, e.g. distance 5 fills only start+1 and
-            // start+2.
-            for (int i = 1; i < distance - 2; i++)
+            // Middle tiles fill every cell from start+1 up to end-1.
+            for (int i = 1; i < distance; i++)
             {
                 Vector3Int pos = start + Vector3Int.right * i;
                 _tilemap.SetTile(pos, _puddleTile[2]);
