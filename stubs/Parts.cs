@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, Return, Escape, A, B, D, S, W }
+    public enum KeyCode { Space, Return, B }
 
     public static class Input
     {
@@ -54,7 +54,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public Dictionary<string, bool> parameters = new();
+        private readonly Dictionary<string, bool> parameters = new();
         public void SetTrigger(string name) => parameters[name] = true;
         public void ResetTrigger(string name) => parameters[name] = false;
         public void SetBool(string name, bool value) => parameters[name] = value;

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal Vector2 extent = Vector2.one;
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
 
@@ -19,7 +18,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 scale = transform.lossyScale, centre = transform.position + Vector3.Scale(scale, offset);
+                Vector3 scale = transform.lossyScale, centre = transform.position;
                 Vector2 half = new(Math.Abs(scale.x * extent.x) / 2, Math.Abs(scale.y * extent.y) / 2);
                 return (new Vector2(centre.x - half.x, centre.y - half.y), new Vector2(centre.x + half.x, centre.y + half.y));
             }
@@ -37,12 +36,11 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public bool simulated = true;
-        public float mass = 1, gravityScale = 1;
         internal Vector2 force;
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
+            if (mode == ForceMode2D.Impulse) velocity += force;
             else this.force += force;
         }
     }
@@ -58,12 +56,11 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
     }
 
     public static class Physics2D
     {
-        public static Vector2 gravity = new(0, -9.81f);
+        private static readonly Vector2 gravity = new(0, -9.81f);
         internal static HashSet<(Collider2D, Collider2D)> contacts = new();
 
         private static List<Collider2D> Colliders() =>
@@ -103,7 +100,7 @@ namespace UnityEngine
             var walls = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
             foreach (var body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody2D>().Where(b => b.simulated).ToList())
             {
-                body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
+                body.velocity += (gravity + body.force) * dt;
                 body.force = default;
                 body.transform.position += (Vector3)(body.velocity * dt);
                 foreach (var mine in colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
@@ -129,8 +126,8 @@ namespace UnityEngine
                     }
                     else if (fresh)
                     {
-                        Engine.SendAll(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
-                        Engine.SendAll(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
+                        Engine.SendAll(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
+                        Engine.SendAll(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
                     }
                 }
             contacts = now;

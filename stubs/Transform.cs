@@ -54,12 +54,8 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero => default;
         public static Vector2 one => new(1, 1);
-        public static Vector2 up => new(0, 1);
         public static Vector2 down => new(0, -1);
-        public static Vector2 right => new(1, 0);
-        public static Vector2 left => new(-1, 0);
         public Vector2 normalized => ((Vector3)this).normalized;
         public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
         public static Vector2 operator *(Vector2 a, float f) => new(a.x * f, a.y * f);
