@@ -63,8 +63,7 @@ namespace UnityEngine
         private static readonly Vector2 gravity = new(0, -9.81f);
         internal static HashSet<(Collider2D, Collider2D)> contacts = new();
 
-        private static List<Collider2D> Colliders() =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.Live).ToList();
+        private static List<Collider2D> Colliders() => Engine.Live<Collider2D>().Where(c => c.Live).ToList();
 
         /// <summary>The nearest box on the layers; a ray that starts inside a box hits it at 0, triggers included.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -98,7 +97,7 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             var colliders = Colliders();
             var walls = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
-            foreach (var body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody2D>().Where(b => b.simulated).ToList())
+            foreach (var body in Engine.Live<Rigidbody2D>().Where(b => b.simulated))
             {
                 body.velocity += (gravity + body.force) * dt;
                 body.force = default;
