@@ -221,7 +221,8 @@ public class WaterSystemManager : Singleton<WaterSystemManager>
                 continue;
             }
 
-            if (_tilemap.HasTile(pos))
+            // Only a lone puddle's water tile is a partner, never ground or another tile.
+            if (_tilemap.GetTile(pos) == _waterTile[1])
             {
                 if (!_lockedPositions.Contains(pos))
                 {

@@ -72,7 +72,12 @@ public class WaterTests
         Thread.Sleep(100);
         Engine.Frame();
         Assert.Equal("puddle 0,puddle 1,puddle 3,puddle 4", Row(4, 4));
-        Assert.Equal("ground", Get<Tilemap>("Tilemap").GetTile(new Vector3Int(8, -1, 0)).name);
+        var tilemap = Get<Tilemap>("Tilemap");
+        Assert.Equal("ground", tilemap.GetTile(new Vector3Int(8, -1, 0)).name);
+
+        tilemap.SetTile(new Vector3Int(11, 0, 0), tilemap.GetTile(new Vector3Int(8, -1, 0)));
+        water.CreatePuddle(new Vector3(10, 0.2f, 0));
+        Assert.Equal("water 1,ground", Row(10, 2));
     }
 
     [Fact]
