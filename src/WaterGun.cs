@@ -26,8 +26,8 @@ public class WaterGun : MonoBehaviour
     {
         bool isClickDown = Input.GetMouseButton(0);
 
-        // The first pressed frame gives a one-off impulse; later frames keep pushing through
-        // Shoot.
+        // The first pressed frame gives a one-off impulse; after it FixedUpdate keeps pushing
+        // through Shoot.
         if (isClickDown && !_isShooting)
         {
             StartShoot();
@@ -38,17 +38,10 @@ public class WaterGun : MonoBehaviour
         {
             StopShooting();
         }
-        else
-        {
-            if (_isShooting)
-            {
-                Shoot();
-            }
-        }
     }
 
     /// <summary>
-    /// Shoot also runs here, so the continuous push is applied both per frame and per physics step.
+    /// Shoot runs once a physics step, so the continuous push does not grow with the frame rate.
     /// </summary>
     private void FixedUpdate()
     {

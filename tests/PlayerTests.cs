@@ -81,6 +81,11 @@ public class PlayerTests
         Assert.True(Player.GetComponent<AudioSource>().isPlaying);
         Assert.True(Player.transform.position.y > 1);
         Assert.Equal("water 1", Get<Tilemap>("Tilemap").GetTile(new Vector3Int(0, 0, 0))?.name);
+        var body = Player.GetComponent<Rigidbody2D>();
+        float rising = body.velocity.y;
+        Engine.Frame();
+        // One push of 10 a physics step, against gravity's 9.81.
+        Assert.Equal(rising + (10 - 9.81f) * Time.deltaTime, body.velocity.y, 3);
 
         Input.mouseButton = false;
         Engine.Frame();
