@@ -30,8 +30,8 @@ public class WaterSimulation : MonoBehaviour
         RaycastHit2D hit = Physics2D.Raycast(transform.position, direction, Mathf.Infinity, _collisionLayer);
         CollisionHandling.Process(hit);
         _lineStartPos = _lineRenderer.GetPosition(0);
-        // With no hit, the line ends 100 units along transform.right.
-        _lineEndPos = (bool)hit.collider ? (Vector3)hit.point : _lineStartPos + (Vector3)transform.right * 100;
+        // With no hit, the line ends 100 units along the firing direction.
+        _lineEndPos = (bool)hit.collider ? (Vector3)hit.point : _lineStartPos + direction * 100;
         _lineRenderer.SetPosition(1, _lineEndPos);
     }
 }

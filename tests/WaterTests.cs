@@ -28,6 +28,13 @@ public class WaterTests
         Assert.True(enemy.transform.position.x > start + 1);
         Assert.Equal(Color.white, enemy.GetComponent<SpriteRenderer>().color);
         Assert.Null(Find("Hit Effect(Clone)"));
+
+        // Mirrored, the player fires left at nothing: the line runs left too.
+        Player.transform.localScale = new Vector3(-1, 1, 1);
+        Input.mouseButton = true;
+        Frames(0.04f);
+        var line = Get<LineRenderer>("Water Stream");
+        Assert.True(line.GetPosition(1).x < line.GetPosition(0).x - 50);
     }
 
     [Fact]
