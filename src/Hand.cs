@@ -16,7 +16,7 @@ public class Hand : MonoBehaviour
     private bool slamming;
     private RaycastHit2D rayHit;
     public GameObject cook;
-    private bool damage;
+    public bool damage;
     private bool canSlam;
 
     // Start is called before the first frame update
@@ -75,6 +75,7 @@ public class Hand : MonoBehaviour
             {
                 if (damage)
                 {
+                    damage = false;
                     timer = 0f;
                     FingersBack();
                 }

@@ -11,10 +11,11 @@ public class HandDamage : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Only objects on the Water layer mark the hand as damaged.
+        // Only objects on the Water layer mark the hand as damaged; the earlier Hand takes it too.
         if(collision.gameObject.layer == LayerMask.NameToLayer("Water"))
         {
-            _hand.damage= true;
+            if (_hand) _hand.damage= true;
+            else GetComponentInParent<Hand>().damage = true;
         }
     }
 }
