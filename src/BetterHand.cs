@@ -98,6 +98,7 @@ public class BetterHand : MonoBehaviour
             else if(timer > 1.5f)
             {
                 handStates = States.Slam;
+                timer = 0;
                 SlamToGround();
                 // The shadow is destroyed here, so the next Moving phase makes a new one from
                 // shadowPrefab.
@@ -209,8 +210,9 @@ public class BetterHand : MonoBehaviour
             }
         }
         // After the sort, yPoses[0] is the lowest distinct ground height; if no finger hit
-        // anything the list is empty and indexing it throws.
+        // anything there is no ground to slam onto.
         yPoses.Sort();
+        if (yPoses.Count == 0) return;
 
         palm.transform.position = new Vector3(palm.transform.position.x, yPoses[0] + 1, 0);
         

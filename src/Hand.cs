@@ -109,6 +109,7 @@ public class Hand : MonoBehaviour
             }
         }
         yPoses.Sort();
+        if (yPoses.Count == 0) yield break;
 
         // canSlam is set just before the check, so the slam branch always runs.
         canSlam = true;

@@ -80,9 +80,8 @@ public class WaterGun : MonoBehaviour
                 _gunUserRigidbody.velocity = new Vector2(_gunUserRigidbody.velocity.x, 0);
             }
 
-            // When the ray hits nothing, hit.point is zero, so a puddle request goes to the world
-            // origin.
-            WaterSystemManager.Instance.CreatePuddle(hit.point);
+            // When the ray hits nothing, no puddle is asked for.
+            if (hit.collider != null) WaterSystemManager.Instance.CreatePuddle(hit.point);
         }
 
         _waterLineRenderer.SetPosition(0, _shootPoint.position);

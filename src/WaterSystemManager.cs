@@ -210,9 +210,8 @@ public class WaterSystemManager : Singleton<WaterSystemManager>
     {
         Vector3Int[] foundPositions = new Vector3Int[2];
 
-        // The range is asymmetric: with _puddleRang 2 it checks offsets -2, -1 and 1, so the right
-        // side looks only one cell away.
-        for (int i = -_puddleRang; i < _puddleRang; i++)
+        // With _puddleRang 2 it checks offsets -2, -1, 1 and 2.
+        for (int i = -_puddleRang; i <= _puddleRang; i++)
         {
             Vector3Int pos = position + Vector3Int.right * i;
 
@@ -238,7 +237,7 @@ public class WaterSystemManager : Singleton<WaterSystemManager>
 
     private bool CalculateChance()
     {
-        // Out of 1000, so 33 gives about a 3.4% chance per cell, counting the inclusive bound.
-        return Random.Range(0, 1000) <= _waterDropSpawnChance;
+        // Out of 1000, so 33 gives a 3.3% chance per cell and 0 gives none.
+        return Random.Range(0, 1000) < _waterDropSpawnChance;
     }
 }
