@@ -31,7 +31,7 @@ public class WaterSimulation : MonoBehaviour
         CollisionHandling.Process(hit);
         _lineStartPos = _lineRenderer.GetPosition(0);
         // With no hit, the line ends 100 units along the firing direction.
-        _lineEndPos = (bool)hit.collider ? (Vector3)hit.point : _lineStartPos + direction * 100;
+        _lineEndPos = hit.collider ? (Vector3)hit.point : _lineStartPos + direction * 100;
         _lineRenderer.SetPosition(1, _lineEndPos);
     }
 }

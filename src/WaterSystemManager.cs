@@ -83,7 +83,7 @@ public class WaterSystemManager : Singleton<WaterSystemManager>
 
     public void CreateWaterDrop(Vector3Int position)
     {
-        Instantiate(_waterDropPrefab, (Vector3)position, Quaternion.identity);
+        Instantiate(_waterDropPrefab, position, Quaternion.identity);
     }
 
     public void CreatePuddle(Vector3 position)
@@ -113,7 +113,7 @@ public class WaterSystemManager : Singleton<WaterSystemManager>
         // A lone puddle that is fused keeps the particle it already has.
         if (_puddleParticles.ContainsKey(gridPos)) return;
 
-        var particle = Instantiate(_puddleParticlePrefab, (Vector3)gridPos, Quaternion.identity).GetComponent<ParticleSystem>();
+        var particle = Instantiate(_puddleParticlePrefab, gridPos, Quaternion.identity);
         _puddleParticles.Add(gridPos, particle);
     }
 
