@@ -12,8 +12,7 @@ public static class CollisionHandling
                 // point per hit, not per frame.
                 if (!enemy.damageTaken)
                 {
-                    Health _enemyHealth = enemy.GetComponent<Health>();
-                    _enemyHealth.DecreaseHealth(1);
+                    enemy.GetComponent<Health>().DecreaseHealth(1);
                     // The knockback direction points from the hit point to the enemy, so the enemy
                     // is pushed away from the ray.
                     enemy.StartCoroutine(enemy.DamageTaken(enemy.gameObject.transform.position-new Vector3(hit.point.x, hit.point.y, 0)));

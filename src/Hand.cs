@@ -12,7 +12,7 @@ public class Hand : MonoBehaviour
     public LayerMask groundMask;
     public GameObject shadow;
     private bool bossStarted;
-    private Vector3 palmPos;
+    private Vector3 palmOffset;
     private bool slamming;
     private RaycastHit2D rayHit;
     public GameObject cook;
@@ -34,11 +34,9 @@ public class Hand : MonoBehaviour
 
     void Update()
     {
-        Vector3 relation = transform.position - palm.gameObject.transform.position;
-        palmPos = relation;
+        palmOffset = transform.position - palm.gameObject.transform.position;
 
         GameObject player = GameObject.FindGameObjectWithTag("Player");
-        Vector3 distanceFromPlayer = player.transform.position - palmPos;
 
         if (bossStarted && !slamming)
         {
@@ -174,7 +172,6 @@ public class Hand : MonoBehaviour
     private void FingersBack()
     {
         FingersOpen();
-        Vector3 offset = transform.position-new Vector3(palm.transform.position.x, palm.transform.position.y, transform.position.z);
        // The hand snaps back to four units above the player, and clearing yPoses leaves the next
        // slam only fresh ground heights.
        transform.position = GameObject.FindGameObjectWithTag("Player").transform.position + Vector3.up*4;
