@@ -33,7 +33,7 @@ public class BetterHand : MonoBehaviour
         player.name = "3d3";
         for (int i = 0; i < fingers.Length; i++)
         {
-            // Finger rest positions are stored local to the hand so UpFormGround can lift them
+            // Finger rest positions are stored local to the hand so UpFromGround can lift them
             // back wherever the hand has moved.
             ogPos[i] = fingers[i].transform.localPosition;
         }
@@ -49,7 +49,7 @@ public class BetterHand : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.B))
         {
-            UpFormGround();
+            UpFromGround();
             print("zzzzzzzztheagressivebeeeeez");
         }
 
@@ -113,7 +113,7 @@ public class BetterHand : MonoBehaviour
             {
                 handStates= States.Return;
                 timer= 0;
-                UpFormGround();
+                UpFromGround();
                 // The return target height is taken once at lift-off; the hand climbs toward it at
                 // 0.1 units per second.
                 playerY = player.transform.position.y + upAmount;
@@ -126,7 +126,7 @@ public class BetterHand : MonoBehaviour
                 damage = false;
                 handStates = States.Damage;
                 timer = 0;
-                UpFormGround();
+                UpFromGround();
                 playerY = player.transform.position.y + upAmount;
                 transform.rotation = Quaternion.Euler(0,0, 45);
                 return;
@@ -185,7 +185,7 @@ public class BetterHand : MonoBehaviour
             }
         }
     }
-    private void UpFormGround()
+    private void UpFromGround()
     {
         for (int i = 0; i < fingers.Length; i++)
         {

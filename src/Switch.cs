@@ -21,8 +21,8 @@ public class Switch : MonoBehaviour
     /// </summary>
     public void SwitchMeth()
     {
-        Vector3 pos = switchButton.transform.localScale;
-        switchButton.transform.localScale = new Vector3 (pos.x,pos.y*-1, pos.z);
+        Vector3 scale = switchButton.transform.localScale;
+        switchButton.transform.localScale = new Vector3 (scale.x,scale.y*-1, scale.z);
         switchButton.GetComponent<SpriteRenderer>().color = Color.green;
         Destroy(device);
     }
